@@ -28,6 +28,7 @@ namespace EVLETIX {
         
         public App() {
             this.InitializeComponent();
+            global::Xamarin.Forms.DependencyService.Register<global::EVLETIX.Services.MockDataStore>();
             this.MainPage = new global::EVLETIX.Views.MainPage();
         }
         

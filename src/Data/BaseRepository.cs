@@ -11,7 +11,7 @@ namespace EVLETIX.Data
     public class BaseRepository<T> where T : ObjectWithId
     {
         protected readonly LiteDatabase Database;
-        protected LiteCollection<T> Collection;
+        protected ILiteCollection<T> Collection;
 
         public BaseRepository(LiteDatabase database, string name)
         {
@@ -45,7 +45,7 @@ namespace EVLETIX.Data
         /// </summary>
         public int Clear()
         {
-            return Collection.Delete(x => true);
+            return Collection.DeleteMany(x => true);
         }
 
         public virtual T Get(int id) => Collection.FindById(id);

@@ -19,7 +19,7 @@ namespace EVLETIX.Services
         private const string SEARCH_URL = "search_results?page={0}";
 		private const string GAME_URL = "game.php?id={0}";
         private const string STEAM_URL = "steam.php";
-		private static Uri _baseUri = new Uri("https://howlongtobeat.com/");
+		private static Uri _baseUri = new Uri(Environment.GetEnvironmentVariable("EVLETIX_BASE_URL") ?? "https://howlongtobeat.com/");
         private static Regex _regexSteamTime = new Regex(@"(\d+?)(h|m)");
 
         public async Task<SearchResult> Search(string name, int page = 1, string platform = "", string sort = "popular")
