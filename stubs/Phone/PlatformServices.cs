@@ -48,7 +48,7 @@ namespace EVLETIX.Stubs
 
         public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => httpClient.GetStreamAsync(uri);
 
-        public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException("The stand-in phone has no isolated storage.");
+        public IIsolatedStorageFile GetUserStoreForApplication() => new StorageFolder(Path.Combine(Path.GetTempPath(), "phone-store"));
 
         public void OpenUriAction(Uri uri) => Console.WriteLine($"open: {uri}");
 
@@ -85,6 +85,31 @@ namespace EVLETIX.Stubs
                 timer = null;
             }
         }
+    }
+
+    /// <summary>
+    /// The app's own storage, in a folder of this machine.
+    /// </summary>
+    internal class StorageFolder : IIsolatedStorageFile
+    {
+        private readonly string root;
+
+        public StorageFolder(string root)
+        {
+            this.root = Directory.CreateDirectory(root).FullName;
+        }
+
+        public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(Path.Combine(root, path)));
+
+        public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Path.Combine(root, path)));
+
+        public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Path.Combine(root, path)));
+
+        public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(Path.Combine(root, path))));
+
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => OpenFileAsync(path, mode, access, FileShare.Read);
+
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) => Task.FromResult<Stream>(new FileStream(Path.Combine(root, path), mode, access, share));
     }
 
     internal class SystemResourcesProvider : ISystemResourcesProvider
