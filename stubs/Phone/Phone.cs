@@ -24,7 +24,6 @@ namespace EVLETIX.Stubs
         {
             Device.PlatformServices = new PlatformServices();
             DependencyService.Register<SystemResourcesProvider>();
-            MessagingCenter.Unsubscribe<Page, ActionSheetArguments>(subscriber, Page.ActionSheetSignalName);
             MessagingCenter.Subscribe<Page, ActionSheetArguments>(subscriber, Page.ActionSheetSignalName, (page, sheet) => sheet.SetResult(ActionSheetChooser(sheet)));
         }
 

@@ -35,7 +35,6 @@ namespace EVLETIX.Tests
             port.Stop();
             new GameSite(url).Start();
             Environment.SetEnvironmentVariable("EVLETIX_BASE_URL", url);
-            Phone.Init();
         }
 
         /// <summary>
@@ -43,9 +42,10 @@ namespace EVLETIX.Tests
         /// </summary>
         internal static App StartApp(bool fresh = true)
         {
+            // The earlier app's view models stop hearing the device and the messages, as in a new process.
             typeof(Connectivity).GetField(nameof(Connectivity.ConnectivityChanged), BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            GC.Collect();
-            GC.WaitForPendingFinalizers();
+            typeof(MessagingCenter).GetMethod("ClearSubscribers", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+            Phone.Init();
             if (fresh)
             {
                 App.Database.Configuration.Clear();
