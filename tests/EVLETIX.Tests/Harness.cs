@@ -10,6 +10,7 @@ using System.Threading;
 using EVLETIX.Controls;
 using EVLETIX.Models;
 using EVLETIX.Stubs;
+using EVLETIX.ViewModels;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xunit;
@@ -62,6 +63,8 @@ namespace EVLETIX.Tests
             var tabs = (TabbedPage)app.MainPage;
             return tabs.Children.Append(tabs.FindByName<NavigationPage>("steamTab")).Cast<NavigationPage>().Select(tab => tab.RootPage).OfType<T>().First();
         }
+
+        internal static string[] Titles(BaseSearchViewModel list) => list.Items.Select(item => item.GameDetail.Title).ToArray();
 
         internal static IEnumerable<Element> All(Element element) =>
             new[] { element }.Concat(((IElementController)element).LogicalChildren.SelectMany(All));

@@ -21,8 +21,6 @@ namespace EVLETIX.Tests
         private static void Like(App app, SearchItem item) =>
             Find<Button>(Cell(Tab<SearchPage>(app), item), b => b.Text == "\uf004").SendClicked();
 
-        private static string[] Titles(BaseSearchViewModel list) => list.Items.Select(item => item.GameDetail.Title).ToArray();
-
         [Fact]
         public void LikeStoresAndRemovesTheFavourite()
         {

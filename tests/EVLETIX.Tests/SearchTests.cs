@@ -35,8 +35,6 @@ namespace EVLETIX.Tests
             WaitFor(() => !search.IsBusy);
         }
 
-        private string[] Titles() => search.Items.Select(item => item.GameDetail.Title).ToArray();
-
         [Fact]
         public void OpeningSearchListsPageOneAndATermFindsItsGames()
         {
@@ -44,7 +42,7 @@ namespace EVLETIX.Tests
             Assert.Equal(10, search.Items.Count);
 
             Search("halo");
-            Assert.Equal(new[] { "Halo 3", "Halo Infinite", "Halo Reach" }, Titles());
+            Assert.Equal(new[] { "Halo 3", "Halo Infinite", "Halo Reach" }, Titles(search));
             Assert.Equal("3 of 3 results", search.TotalResults);
 
             Search("zelda");
@@ -62,7 +60,7 @@ namespace EVLETIX.Tests
             list.SendRemainingItemsThresholdReached();
             WaitFor(() => !search.IsBusy);
             Assert.Equal("28 of 28 results", search.TotalResults);
-            Assert.Equal(28, Titles().Distinct().Count());
+            Assert.Equal(28, Titles(search).Distinct().Count());
 
             var last = search.LastSearch;
             list.SendRemainingItemsThresholdReached();
@@ -105,7 +103,7 @@ namespace EVLETIX.Tests
             {
                 Phone.ActionSheetChooser = sheet => sheet.Cancel;
             }
-            Assert.Equal(new[] { "Bastion", "Braid", "Celeste" }, Titles().Take(3));
+            Assert.Equal(new[] { "Bastion", "Braid", "Celeste" }, Titles(search).Take(3));
         }
 
         [Fact]

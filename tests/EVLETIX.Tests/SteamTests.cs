@@ -32,15 +32,13 @@ namespace EVLETIX.Tests
             WaitFor(() => !steam.IsBusy);
         }
 
-        private string[] Titles() => steam.Items.Select(item => item.GameDetail.Title).ToArray();
-
         [Fact]
         public void SteamIdImportsTheLibrary()
         {
             SaveSteamId("gordon");
             Assert.Empty(app.MainPage.Navigation.ModalStack);
             Assert.Equal("gordon", steam.SteamID);
-            Assert.Equal(new[] { "Half-Life 2", "Portal", "Portal 2", "Pokémon Sword", "Terraria" }, Titles());
+            Assert.Equal(new[] { "Half-Life 2", "Portal", "Portal 2", "Pokémon Sword", "Terraria" }, Titles(steam));
             Assert.Equal(5, App.Database.Game.GetAll().Count());
 
             var search = (SearchViewModel)Tab<SearchPage>(app).BindingContext;
@@ -60,7 +58,7 @@ namespace EVLETIX.Tests
 
             SaveSteamId("76561197960287930");
             var restarted = (SteamViewModel)Tab<SteamPage>(StartApp(fresh: false)).BindingContext;
-            Assert.Equal(new[] { "Celeste", "Hades", "Hollow Knight", "Stardew Valley" }, restarted.Items.Select(item => item.GameDetail.Title));
+            Assert.Equal(new[] { "Celeste", "Hades", "Hollow Knight", "Stardew Valley" }, Titles(restarted));
         }
 
         [Fact]
@@ -70,9 +68,9 @@ namespace EVLETIX.Tests
             var entry = Find<CustomEntry>(page);
 
             entry.Text = "pokemon";
-            Assert.Equal(new[] { "Pokémon Sword" }, Titles());
+            Assert.Equal(new[] { "Pokémon Sword" }, Titles(steam));
             entry.Text = "PORTAL";
-            Assert.Equal(new[] { "Portal", "Portal 2" }, Titles());
+            Assert.Equal(new[] { "Portal", "Portal 2" }, Titles(steam));
             entry.Text = "zelda";
             Assert.Empty(steam.Items);
             Assert.Equal("no results for 'zelda'", steam.Message);
