@@ -64,6 +64,16 @@ namespace EVLETIX.Tests
             return tabs.Children.Append(tabs.FindByName<NavigationPage>("steamTab")).Cast<NavigationPage>().Select(tab => tab.RootPage).OfType<T>().First();
         }
 
+        /// <summary>
+        /// The Search tab's view model once its opening search has ended.
+        /// </summary>
+        internal static SearchViewModel OpenedSearch(App app)
+        {
+            var search = (SearchViewModel)Tab<Views.SearchPage>(app).BindingContext;
+            WaitFor(() => !search.IsBusy);
+            return search;
+        }
+
         internal static string[] Titles(BaseSearchViewModel list) => list.Items.Select(item => item.GameDetail.Title).ToArray();
 
         internal static IEnumerable<Element> All(Element element) =>

@@ -11,13 +11,6 @@ namespace EVLETIX.Tests
 {
     public class LibraryTests
     {
-        private static SearchViewModel OpenedSearch(App app)
-        {
-            var search = (SearchViewModel)Tab<SearchPage>(app).BindingContext;
-            WaitFor(() => !search.IsBusy);
-            return search;
-        }
-
         private static void Like(App app, SearchItem item) =>
             Find<Button>(Cell(Tab<SearchPage>(app), item), b => b.Text == "\uf004").SendClicked();
 

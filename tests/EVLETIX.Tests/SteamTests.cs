@@ -41,8 +41,7 @@ namespace EVLETIX.Tests
             Assert.Equal(new[] { "Half-Life 2", "Portal", "Portal 2", "Pokémon Sword", "Terraria" }, Titles(steam));
             Assert.Equal(5, App.Database.Game.GetAll().Count());
 
-            var search = (SearchViewModel)Tab<SearchPage>(app).BindingContext;
-            WaitFor(() => !search.IsBusy);
+            var search = OpenedSearch(app);
             search.SearchItemsCommand.Execute("portal");
             WaitFor(() => !search.IsBusy);
             Assert.All(search.Items, item => Assert.True(item.Steam));
