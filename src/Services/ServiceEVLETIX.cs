@@ -21,6 +21,7 @@ namespace EVLETIX.Services
         private const string STEAM_URL = "steam.php";
 		private static Uri _baseUri = new Uri(Environment.GetEnvironmentVariable("EVLETIX_BASE_URL") ?? "https://howlongtobeat.com/");
         private static Regex _regexSteamTime = new Regex(@"(\d+?)(h|m)");
+        private static HttpClient _httpClient;
 
         public async Task<SearchResult> Search(string name, int page = 1, string platform = "", string sort = "popular")
         {
@@ -196,11 +197,14 @@ namespace EVLETIX.Services
         }
 
         /// <summary>
-        /// Each call builds a new handler and client. Automatic decompression is paired with the
-        /// Accept-Encoding header so compressed bodies come back as text.
+        /// The first call builds the handler and client, and every later call shares them.
+        /// Automatic decompression is paired with the Accept-Encoding header so compressed bodies
+        /// come back as text.
         /// </summary>
         public static HttpClient GetHttpClient()
         {
+            if (_httpClient != null)
+                return _httpClient;
             var handler = new HttpClientHandler()
             {
                 AutomaticDecompression = DecompressionMethods.Deflate | DecompressionMethods.GZip
@@ -208,6 +212,7 @@ namespace EVLETIX.Services
             var httpClient = new HttpClient(handler);
             httpClient.DefaultRequestHeaders.Add("Accept-Encoding", "gzip, deflate");
             httpClient.DefaultRequestHeaders.UserAgent.ParseAdd("Mozilla/5.0 (compatible; AcmeInc/1.0)");
+            _httpClient = httpClient;
             return httpClient;
         }
 

@@ -207,18 +207,19 @@ namespace EVLETIX.ViewModels
 
         /// <summary>
         /// Full details are fetched only when expanding an item not yet Complete. Later toggles
-        /// just flip the state. The finally block always toggles, so offline the card still expands
-        /// without fetched details.
+        /// just flip the state. A tap while the fetch runs is ignored. The finally block always
+        /// toggles, so offline, or when the fetch fails, the card still expands without fetched
+        /// details.
         /// </summary>
         public static async Task ExecuteToggleItemExpandedCommand(SearchItem searchItem)
         {
+            if (searchItem.IsBusy)
+                return;
+
             try
             {
                 if (!searchItem.Expanded && !searchItem.Complete)
                 {
-                    if (searchItem.IsBusy)
-                        return;
-
                     if (Connectivity.NetworkAccess != NetworkAccess.Internet)
                     {
                         return;
@@ -226,12 +227,16 @@ namespace EVLETIX.ViewModels
 
                     searchItem.IsBusy = true;
 
-                    searchItem.GameDetail = await _service.GetGameDetail(searchItem.GameDetail.Id);
+                    // A game whose page is gone keeps the details it has.
+                    searchItem.GameDetail = await _service.GetGameDetail(searchItem.GameDetail.Id) ?? searchItem.GameDetail;
 
                     // Set only after a successful fetch, so a failed fetch is retried on the next
-                    // expand. Its exception propagates after finally runs.
+                    // expand.
                     searchItem.Complete = true;
                 }
+            }
+            catch (Exception)
+            {
             }
             finally
             {

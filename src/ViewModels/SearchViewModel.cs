@@ -97,12 +97,18 @@ namespace EVLETIX.ViewModels
         }
         /// <summary>
         /// async void, so the caller cannot await it and FilterOptions stays null until the request
-        /// finishes. Nothing is fetched while offline.
+        /// finishes. Nothing is fetched while offline, and a failed request leaves it null.
         /// </summary>
         public async void LoadFilterOptions()
         {
-            if (Connectivity.NetworkAccess == NetworkAccess.Internet)
-                FilterOptions = await _service.GetFilterOptions();
+            try
+            {
+                if (Connectivity.NetworkAccess == NetworkAccess.Internet)
+                    FilterOptions = await _service.GetFilterOptions();
+            }
+            catch (Exception)
+            {
+            }
         }
         private async Task ExecuteSearchItemsCommand(string searchTerm)
         {
@@ -121,14 +127,12 @@ namespace EVLETIX.ViewModels
                 if (Connectivity.NetworkAccess == NetworkAccess.Internet)
                 {
                     var search = await _service.Search(searchTerm, 1, SelectedPlatform?.Value, SelectedSort.Value);
-                    // LastSearch is assigned before the cancellation check, so a stale response
-                    // still becomes the base for the next page.
-                    LastSearch = search;
                     if (!cancellationToken.IsCancellationRequested)
                     {
+                        LastSearch = search;
+                        Total = LastSearch.TotalGames;
                         if (LastSearch.TotalGames > 0)
                         {
-                            Total = LastSearch.TotalGames;
                             AddItemInListAsync(LastSearch.Games);
                         }
                         else
@@ -139,7 +143,7 @@ namespace EVLETIX.ViewModels
             catch (Exception ex)
             {
                 if (!cancellationToken.IsCancellationRequested)
-                    ShowMessage(ex.InnerException.Message);
+                    ShowMessage(ex.InnerException?.Message ?? ex.Message);
             }
             finally
             {
@@ -151,7 +155,7 @@ namespace EVLETIX.ViewModels
         {
             // Prevents two page requests at once. Paging needs an earlier search because it reuses
             // that search's term, platform and sort.
-            if(IsBusy || LastSearch.IsLastPage)
+            if(IsBusy || LastSearch == null || LastSearch.IsLastPage)
                 return;
             ShowMessage(string.Empty);
             IsBusy = true;
@@ -162,15 +166,18 @@ namespace EVLETIX.ViewModels
                 {
                     // Paging uses the filters stored with LastSearch rather than the current
                     // selections, so all pages belong to one query.
-                    LastSearch = await _service.Search(LastSearch.SearchTerm, LastSearch.CurrentPage + 1, LastSearch.Platform, LastSearch.Sort);
+                    var search = await _service.Search(LastSearch.SearchTerm, LastSearch.CurrentPage + 1, LastSearch.Platform, LastSearch.Sort);
                     if (!cancellationToken.IsCancellationRequested)
+                    {
+                        LastSearch = search;
                         AddItemInListAsync(LastSearch.Games);
+                    }
                 }
             }
             catch (Exception ex)
             {
                 if (!cancellationToken.IsCancellationRequested)
-                    ShowMessage(ex.InnerException.Message);
+                    ShowMessage(ex.InnerException?.Message ?? ex.Message);
             }
             finally
             {
@@ -204,7 +211,7 @@ namespace EVLETIX.ViewModels
         }
         private void ApplyFilter()
         {
-            ExecuteSearchItemsCommand(LastSearch.SearchTerm);
+            ExecuteSearchItemsCommand(LastSearch?.SearchTerm ?? SearchTerm);
         }
         private CancellationToken NewToken()
         {
@@ -216,7 +223,6 @@ namespace EVLETIX.ViewModels
         private void UpdateTotalResults()
         {
             // For example, after two pages of 20 with Total 57, this shows "40 of 57 results".
-            // Total is kept from the previous search when a search finds nothing.
             if (Total > 0)
                 TotalResults = $"{Items.Count} of {Total} results";
             else

@@ -127,7 +127,7 @@ namespace EVLETIX.ViewModels
             }
             catch (Exception ex)
             {
-                ShowMessage(ex.InnerException.Message);
+                ShowMessage(ex.InnerException?.Message ?? ex.Message);
             }
             finally
             {
@@ -152,7 +152,7 @@ namespace EVLETIX.ViewModels
             }
             catch (Exception ex)
             {
-                ShowMessage(ex.InnerException.Message);
+                ShowMessage(ex.InnerException?.Message ?? ex.Message);
             }
             finally
             {

@@ -7,6 +7,7 @@ using System.Linq;
 using System.Net;
 using System.Text;
 using System.Text.Json;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace EVLETIX.Stubs
@@ -17,6 +18,11 @@ namespace EVLETIX.Stubs
 
         private readonly HttpListener listener = new HttpListener();
         private readonly string dataPath = Path.Combine(AppContext.BaseDirectory, "games.json");
+
+        /// <summary>
+        /// While reset, answers wait, as a slow site's do.
+        /// </summary>
+        public ManualResetEventSlim Answering { get; } = new ManualResetEventSlim(true);
 
         public GameSite(string prefix)
         {
@@ -50,6 +56,7 @@ namespace EVLETIX.Stubs
 
         private void Answer(HttpListenerContext context)
         {
+            Answering.Wait();
             var request = context.Request;
             var response = context.Response;
             var data = JsonSerializer.Deserialize<SiteData>(File.ReadAllText(dataPath), new JsonSerializerOptions { PropertyNameCaseInsensitive = true });

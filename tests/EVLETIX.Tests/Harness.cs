@@ -25,6 +25,8 @@ namespace EVLETIX.Tests
     /// </summary>
     internal static class Harness
     {
+        internal static GameSite Site;
+
         [ModuleInitializer]
         internal static void Init()
         {
@@ -34,7 +36,8 @@ namespace EVLETIX.Tests
             port.Start();
             var url = $"http://127.0.0.1:{((IPEndPoint)port.LocalEndpoint).Port}/";
             port.Stop();
-            new GameSite(url).Start();
+            Site = new GameSite(url);
+            Site.Start();
             Environment.SetEnvironmentVariable("EVLETIX_BASE_URL", url);
         }
 

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Concurrent;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using EVLETIX.Controls;
 using EVLETIX.Models;
@@ -35,6 +37,45 @@ namespace EVLETIX.Tests
             WaitFor(() => !search.IsBusy);
         }
 
+        private void SearchOffline(string term)
+        {
+            Connectivity.NetworkAccess = NetworkAccess.None;
+            search.SearchItemsCommand.Execute(term);
+            Connectivity.NetworkAccess = NetworkAccess.Internet;
+        }
+
+        /// <summary>
+        /// Runs first while the site holds its answers, then runs then, and then lets the answers
+        /// through, handled on this thread until what first started has ended.
+        /// </summary>
+        private static void AnswerAfter(Action first, Action then)
+        {
+            var context = SynchronizationContext.Current;
+            var held = new HeldAnswers();
+            Site.Answering.Reset();
+            SynchronizationContext.SetSynchronizationContext(held);
+            first();
+            SynchronizationContext.SetSynchronizationContext(context);
+            then();
+            Site.Answering.Set();
+            SynchronizationContext.SetSynchronizationContext(held);
+            while (held.Running > 0 && held.Answers.TryTake(out var answer, 10000))
+                answer();
+            SynchronizationContext.SetSynchronizationContext(context);
+        }
+
+        private class HeldAnswers : SynchronizationContext
+        {
+            public readonly BlockingCollection<Action> Answers = new BlockingCollection<Action>();
+            public int Running;
+
+            public override void OperationStarted() => Interlocked.Increment(ref Running);
+
+            public override void OperationCompleted() => Interlocked.Decrement(ref Running);
+
+            public override void Post(SendOrPostCallback callback, object state) => Answers.Add(() => callback(state));
+        }
+
         [Fact]
         public void OpeningSearchListsPageOneAndATermFindsItsGames()
         {
@@ -48,6 +89,10 @@ namespace EVLETIX.Tests
             Search("zelda");
             Assert.Empty(search.Items);
             Assert.Equal("no results for 'zelda'", search.Message);
+
+            var last = search.LastSearch;
+            AnswerAfter(() => search.SearchItemsCommand.Execute("halo"), () => SearchOffline("portal"));
+            Assert.Same(last, search.LastSearch);
         }
 
         [Fact]
@@ -66,6 +111,10 @@ namespace EVLETIX.Tests
             list.SendRemainingItemsThresholdReached();
             Assert.False(search.IsBusy);
             Assert.Same(last, search.LastSearch);
+
+            Search("");
+            AnswerAfter(() => list.SendRemainingItemsThresholdReached(), () => SearchOffline("halo"));
+            Assert.Equal(1, search.LastSearch.CurrentPage);
         }
 
         [Fact]
@@ -118,13 +167,40 @@ namespace EVLETIX.Tests
             Assert.Single(item.VisibleModes);
 
             var imported = new SearchItem(new GameDetail { Id = 105, Title = "Portal", Modes = new() { { "EVLETIX Time", null } } }) { Complete = false };
-            Tap(Cell(page, imported));
-            WaitFor(() => imported.Expanded);
-            Assert.True(imported.Complete);
+            var importedCell = Cell(page, imported);
+            AnswerAfter(() => Tap(importedCell), () => Tap(importedCell));
+            Assert.True(imported.Expanded && imported.Complete);
             Assert.Equal(new[] { "Main Story", "Main + Extras", "Completionist" }, imported.VisibleModes.Keys);
+
+            var gone = new SearchItem(new GameDetail { Id = 999, Title = "Gone", Modes = new() { { "EVLETIX Time", null } } }) { Complete = false };
+            Tap(Cell(page, gone));
+            WaitFor(() => gone.Expanded);
+            Assert.Equal("Gone", gone.GameDetail.Title);
 
             Search("spelunky");
             Assert.Equal(new[] { "Main + Extras" }, search.Items[0].VisibleModes.Keys);
+        }
+
+        [Fact]
+        public void AnUnreachableSiteShowsItsErrorAndCardsExpandWithoutDetails()
+        {
+            Site.Stop();
+            try
+            {
+                var down = StartApp();
+                var opened = OpenedSearch(down);
+                Assert.Empty(opened.Items);
+                Assert.NotEmpty(opened.Message);
+
+                var imported = new SearchItem(new GameDetail { Id = 105, Title = "Portal", Modes = new() { { "EVLETIX Time", null } } }) { Complete = false };
+                Tap(Cell(Tab<SearchPage>(down), imported));
+                WaitFor(() => imported.Expanded);
+                Assert.False(imported.Complete);
+            }
+            finally
+            {
+                Site.Start();
+            }
         }
 
         [Fact]

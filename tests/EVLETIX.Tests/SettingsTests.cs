@@ -1,5 +1,7 @@
 using System.Linq;
+using EVLETIX.Controls;
 using EVLETIX.Models;
+using EVLETIX.Stubs;
 using EVLETIX.ViewModels;
 using EVLETIX.Views;
 using Xamarin.Essentials;
@@ -52,20 +54,30 @@ namespace EVLETIX.Tests
             try
             {
                 var app = StartApp();
-                var search = (SearchViewModel)Tab<SearchPage>(app).BindingContext;
+                var page = Tab<SearchPage>(app);
+                var search = (SearchViewModel)page.BindingContext;
                 var lists = new BaseSearchViewModel[] { search, (SteamViewModel)Tab<SteamPage>(app).BindingContext, (FavoritesViewModel)Tab<FavoritesPage>(app).BindingContext };
                 Assert.All(lists, list => Assert.Equal("Internet connection is not available.", list.StatusMessage));
                 search.SearchItemsCommand.Execute("halo");
                 Assert.Empty(search.Items);
                 Assert.Null(search.FilterOptions);
+                Find<CustomListView>(page).SendRemainingItemsThresholdReached();
+                Assert.Empty(search.Items);
 
                 Connectivity.NetworkAccess = NetworkAccess.Internet;
                 Assert.All(lists, list => Assert.Equal("", list.StatusMessage));
                 WaitFor(() => search.FilterOptions?.Platform.Count == 5);
+
+                // The first answered search takes the term typed offline.
+                Phone.ActionSheetChooser = sheet => "Nintendo Switch";
+                Find<Button>(page, b => b.Command == search.OpenPlatformCommand).SendClicked();
+                WaitFor(() => search.LastSearch?.Platform == "Nintendo Switch");
+                Assert.Equal("halo", search.LastSearch.SearchTerm);
             }
             finally
             {
                 Connectivity.NetworkAccess = NetworkAccess.Internet;
+                Phone.ActionSheetChooser = sheet => sheet.Cancel;
             }
         }
 

@@ -77,6 +77,10 @@ namespace EVLETIX.Tests
             Find<Button>(page, b => b.Text == "\uf00d").SendClicked();
             Assert.Equal("", entry.Text);
             Assert.Equal(5, steam.Items.Count);
+
+            entry.Text = null;
+            Assert.Empty(steam.Items);
+            Assert.NotEmpty(steam.Message);
         }
 
         [Fact]
