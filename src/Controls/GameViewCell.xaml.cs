@@ -9,7 +9,7 @@ namespace EVLETIX.Controls
 	public partial class GameViewCell : ContentView
 	{
 		public static readonly BindableProperty ParentContextProperty = BindableProperty.Create(nameof(ParentContext), typeof(object), typeof(GameViewCell));
-		public object? ParentContext
+		public object ParentContext
 		{
 			get => GetValue(ParentContextProperty);
 			set => SetValue(ParentContextProperty, value);
@@ -25,7 +25,7 @@ namespace EVLETIX.Controls
 		/// <summary>
 		/// BindingContext must be a SearchItem, or the cast throws.
 		/// </summary>
-		private async void GameViewCell_ItemTapped(object? sender, EventArgs e) =>
+		private async void GameViewCell_ItemTapped(object sender, EventArgs e) =>
 			await BaseSearchViewModel.ExecuteToggleItemExpandedCommand((Models.SearchItem)BindingContext);
 
 		protected override void OnParentSet()
@@ -34,12 +34,7 @@ namespace EVLETIX.Controls
 
 			// Lets the XAML buttons and cover bind to the list's commands and settings. A parent
 			// that is not a CustomListView throws, and a removed parent gives null.
-			ParentContext = ((CustomListView?)Parent)?.ParentContext;
-		}
-
-		protected override void OnPropertyChanged(string? propertyName = null)
-		{
-			base.OnPropertyChanged(propertyName);
+			ParentContext = ((CustomListView)Parent)?.ParentContext;
 		}
 	}
 }
