@@ -10,7 +10,7 @@ namespace EVLETIX.Controls
         /// <summary>
         /// Null until bound; OneWay means the list never writes back to the source.
         /// </summary>
-        public static readonly BindableProperty ParentContextProperty = BindableProperty.Create(nameof(ParentContext), typeof(object), typeof(CustomListView), null, validateValue: null, propertyChanged: null, propertyChanging: null, coerceValue: null, defaultValueCreator: null, defaultBindingMode: BindingMode.OneWay);
+        public static readonly BindableProperty ParentContextProperty = BindableProperty.Create(nameof(ParentContext), typeof(object), typeof(CustomListView), null, defaultBindingMode: BindingMode.OneWay);
 
         public object ParentContext { get => GetValue(ParentContextProperty); set => SetValue(ParentContextProperty, value); }
     }

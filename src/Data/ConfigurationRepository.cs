@@ -8,7 +8,7 @@ namespace EVLETIX.Data
     /// </summary>
     public class ConfigurationRepository : BaseRepository<AppConfiguration>
     {
-        public ConfigurationRepository(LiteDB.LiteDatabase database) : base(database, "configuration")
+        public ConfigurationRepository(LiteDatabase database) : base(database, "configuration")
         {
         }
     }

@@ -23,9 +23,8 @@ namespace EVLETIX.ViewModels
             // shown.
             MessagingCenter.Subscribe<NewItemPage, Item>(this, "AddItem", async (obj, item) =>
             {
-                var newItem = item;
-                Items.Add(newItem);
-                await DataStore.AddItemAsync(newItem);
+                Items.Add(item);
+                await DataStore.AddItemAsync(item);
             });
         }
 
