@@ -115,7 +115,7 @@ namespace EVLETIX.ViewModels
             _service = new ServiceEVLETIX();
 
             // updates
-            MessagingCenter.Subscribe<BaseSearchViewModel, GameDetail>(this, "UpdateItem", (sender, gameDetail) => UpdateItemAsync(gameDetail));
+            MessagingCenter.Subscribe<BaseSearchViewModel, GameDetail>(this, "UpdateItem", (sender, gameDetail) => UpdateItem(gameDetail));
             MessagingCenter.Subscribe<ConfigurationViewModel, AppConfiguration>(this, "UpdateConfiguration", (sender, configuration) => Configuration = configuration);
 
             // connection
@@ -154,7 +154,7 @@ namespace EVLETIX.ViewModels
         /// Favourites are read once per batch, but the Steam flag is looked up per item. Rows match
         /// on Id.
         /// </summary>
-        protected void AddItemInListAsync(List<GameDetail> listGameDetails)
+        protected void AddItemInList(List<GameDetail> listGameDetails)
         {
             var favorites = App.Database.Favorite.GetAll();
             bool showExpanded = App.GetConfiguration().ShowExpanded;
@@ -166,7 +166,7 @@ namespace EVLETIX.ViewModels
         /// <summary>
         /// Only refreshes Liked on a row already shown. Ids not in the list are ignored.
         /// </summary>
-        protected virtual void UpdateItemAsync(GameDetail gameDetail)
+        protected virtual void UpdateItem(GameDetail gameDetail)
         {
             var item = Items.FirstOrDefault(x => x.GameDetail.Id == gameDetail.Id);
 

@@ -29,7 +29,7 @@ namespace EVLETIX.ViewModels
         /// Runs after a like toggle anywhere. A shown id was just unliked and is removed; an unseen
         /// id was just liked and is appended, not in title order.
         /// </summary>
-        protected override void UpdateItemAsync(GameDetail gameDetail)
+        protected override void UpdateItem(GameDetail gameDetail)
         {
             var item = Items.FirstOrDefault(x => x.GameDetail.Id == gameDetail.Id);
             bool showExpanded = App.GetConfiguration().ShowExpanded;

@@ -133,7 +133,7 @@ namespace EVLETIX.ViewModels
                         Total = LastSearch.TotalGames;
                         if (LastSearch.TotalGames > 0)
                         {
-                            AddItemInListAsync(LastSearch.Games);
+                            AddItemInList(LastSearch.Games);
                         }
                         else
                             ShowMessage(string.Format(MessageNoResults, LastSearch.SearchTerm));
@@ -170,7 +170,7 @@ namespace EVLETIX.ViewModels
                     if (!cancellationToken.IsCancellationRequested)
                     {
                         LastSearch = search;
-                        AddItemInListAsync(LastSearch.Games);
+                        AddItemInList(LastSearch.Games);
                     }
                 }
             }

@@ -31,7 +31,7 @@ namespace EVLETIX.Views
             txtSearch.Clear();
         }
 
-        private void UserButton_ClickedAsync(object sender, EventArgs e)
+        private void UserButton_Clicked(object sender, EventArgs e)
         {
             // Shared by the toolbar item and the "My Steam ID" button; the push is not awaited, so
             // the handler returns before the page appears.
