@@ -32,7 +32,7 @@ namespace EVLETIX.Services
             string requestString = await ResultSearch(name, platform, sort, page);
 
             var spanPages = Regex.Matches(requestString, patternPages).Cast<Match>();
-            var totalIndexPage = spanPages.Select(x => int.Parse(x.Groups[2].Value));
+            var pageNumbers = spanPages.Select(x => int.Parse(x.Groups[2].Value));
 
             SearchResult sr = new SearchResult()
             {
@@ -40,7 +40,7 @@ namespace EVLETIX.Services
                 Platform = platform,
                 Sort = sort,
                 CurrentPage = page,
-                TotalPages = totalIndexPage.Any() ? totalIndexPage.Max() : 1,
+                TotalPages = pageNumbers.Any() ? pageNumbers.Max() : 1,
                 Games = ConvertToDetails(requestString)
             };
 
@@ -182,9 +182,9 @@ namespace EVLETIX.Services
 
             var matchTag = Regex.Match(html, patternTag);
 
-            var ret = Regex.Matches(matchTag.Value, patternOption);
+            var matchOptions = Regex.Matches(matchTag.Value, patternOption);
 
-            foreach (Match item in ret)
+            foreach (Match item in matchOptions)
             {
                 listReturn.Add(new FilterOption
                 {

@@ -205,8 +205,8 @@ namespace EVLETIX.ViewModels
         /// </summary>
         private async Task<FilterOption> Filter(string title, List<FilterOption> options, FilterOption selected)
         {
-            string[] platforms = options.Select(x => x.Description).ToArray();
-            var action = await Application.Current.MainPage.DisplayActionSheet(title, "Cancel", selected?.Description, platforms);
+            string[] descriptions = options.Select(x => x.Description).ToArray();
+            var action = await Application.Current.MainPage.DisplayActionSheet(title, "Cancel", selected?.Description, descriptions);
             return options.FirstOrDefault(x => x.Description == action) ?? selected;
         }
         private void ApplyFilter()
