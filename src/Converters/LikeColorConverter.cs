@@ -5,7 +5,7 @@ using Xamarin.Forms;
 namespace EVLETIX.Converters
 {
     /// <summary>
-    /// Picks a style resource by the liked flag. Non-bool and null values get the unliked one.
+    /// Picks a colour resource by the liked flag. Non-bool and null values get the unliked one.
     /// </summary>
     public class LikeColorConverter : IValueConverter
     {

@@ -36,7 +36,7 @@ namespace EVLETIX.ViewModels
 
             if (item != null)
             {
-                // delete, refreh list
+                // delete, refresh list
                 if (this.Items.Remove(item))
                     this.Items = new System.Collections.ObjectModel.ObservableCollection<SearchItem>(this.Items);
             }
